@@ -43,11 +43,11 @@ public class IsometricTile : MonoBehaviour
     {
         Vector2 result = new Vector2();
 
-        float worldX = (world.x / tileWidthRatio) * spacing;
-        float worldY = (world.y / tileHeightRatio) * spacing;
+        float worldX = world.x / (tileWidthRatio * spacing) * isoScale;
+        float worldY = world.y / (tileHeightRatio * spacing / 2f) * isoScale;
 
-        result.y = Mathf.Floor((worldX + worldY) / 2);
-        result.x = Mathf.Floor(worldX - result.y);
+        result.y = Mathf.Round((worldX + worldY) / 2);
+        result.x = Mathf.Round(worldX - result.y);
 
         return result;
     }

@@ -1,0 +1,1 @@
+public enum GameState { MainMenu, Playing, Lost }
