@@ -38,7 +38,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum TimeScope { Today, Week, AllTime }
+    public enum TimeScope { AllTime }
 
     public interface IScore
     {
