@@ -112,7 +112,8 @@ public class Program
         float seconds;
         if (command == "wait" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
         {
-            for (int frame = 0; frame < Math.Round(seconds * 60f); frame++)
+            int frames = (int)Math.Round(seconds * 60f);
+            for (int frame = 0; frame < frames; frame++)
             {
                 Engine.RunFrame();
             }
@@ -184,11 +185,12 @@ public class Program
     {
         if (manager.CurrentGameState == GameState.Playing)
         {
-            foreach (GameObject tile in GameObject.FindGameObjectsWithTag("MoveTile"))
+            foreach (GameObject tileObject in GameObject.FindGameObjectsWithTag("MoveTile"))
             {
-                if (!MoveTile.TileCollection.ContainsValue(tile.GetComponent<MoveTile>()))
+                MoveTile tile = tileObject.GetComponent<MoveTile>();
+                if (!MoveTile.TileCollection.ContainsValue(tile))
                 {
-                    return tile.GetComponent<MoveTile>();
+                    return tile;
                 }
             }
         }
