@@ -41,17 +41,22 @@ public class PlayTests
         Assert.Contains("[Play] [Achievements]", screen);
     }
 
-    [Fact]
-    public void LaunchSignedIn()
+    [Theory]
+    [InlineData("Bob", 50)]
+    [InlineData(null, 0)]
+    public void LaunchSignedIn(string first, long firstScore)
     {
         Program game = Launch.Game("Ann", 30);
-        PlayGamesPlatform.Instance.boards[board] = new Dictionary<string, long> { { "Bob", 50 } };
+        if (first != null)
+        {
+            PlayGamesPlatform.Instance.boards[board] = new Dictionary<string, long> { { first, firstScore } };
+        }
 
         Assert.Contains("Loading: Connected", game.Command("wait 0.1"));
         string screen = game.Command("wait 1");
         Assert.Contains("YourBestStart: Your best : 30", screen);
-        Assert.Contains("GlobalBestStart: Global best : 50", screen);
-        Assert.Contains("GlobalBestName: Bob", screen);
+        Assert.Contains("GlobalBestStart: Global best : " + firstScore, screen);
+        Assert.Contains("GlobalBestName: " + first, screen);
         Assert.Contains("[Play] [Leaderboard] [Achievements]", screen);
         Assert.Equal(30, PlayGamesPlatform.Instance.boards[board]["Ann"]);
     }
@@ -139,11 +144,11 @@ public class PlayTests
         game.Command("wait 1.2");
         Assert.Contains("The Leaderboard button is not on screen.", game.Command("leaderboard"));
 
-        game = Launch.Game("Ann", 0);
+        game = Launch.Game("Ann", 4);
         game.Command("wait 1.2");
         game.Command("leaderboard");
         game.Command("achievements");
-        Assert.Contains("Leaderboard " + board + ":\n  Ann 0", Launch.log.ToString());
+        Assert.Contains("Leaderboard " + board + ":\n  Ann 4", Launch.log.ToString());
         Assert.Contains("Achievements: none unlocked", Launch.log.ToString());
     }
 }

@@ -59,8 +59,7 @@ namespace GooglePlayGames
             {
                 if (signedIn)
                 {
-                    Dictionary<string, long> scores = Board(board);
-                    scores[playerName] = Math.Max(scores[playerName], score);
+                    Board(board)[playerName] = Math.Max(Best(board), score);
                 }
                 callback(signedIn);
             });
@@ -83,18 +82,22 @@ namespace GooglePlayGames
             Debug.Log("Achievements: none unlocked");
         }
 
-        //The board with that id; a signed-in player stands on it, with 0 until a score is reported
+        //The board with that id; a player stands on it once a score is reported
         internal Dictionary<string, long> Board(string id)
         {
             if (!boards.ContainsKey(id))
             {
                 boards[id] = new Dictionary<string, long>();
             }
-            if (signedIn && !boards[id].ContainsKey(playerName))
-            {
-                boards[id][playerName] = 0;
-            }
             return boards[id];
+        }
+
+        //The player's best on that board, 0 until a score is reported
+        internal long Best(string id)
+        {
+            long best;
+            Board(id).TryGetValue(playerName, out best);
+            return best;
         }
 
         internal static IScore[] Sorted(Dictionary<string, long> board)
@@ -147,9 +150,8 @@ namespace GooglePlayGames
             {
                 if (platform.signedIn)
                 {
-                    Dictionary<string, long> board = platform.Board(id);
-                    scores = PlayGamesPlatform.Sorted(board);
-                    localUserScore = new PlayGamesScore(platform.playerName, board[platform.playerName]);
+                    scores = PlayGamesPlatform.Sorted(platform.Board(id));
+                    localUserScore = new PlayGamesScore(platform.playerName, platform.Best(id));
                 }
                 callback(platform.signedIn);
             });

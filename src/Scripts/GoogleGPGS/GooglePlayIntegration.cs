@@ -98,7 +98,7 @@ public class GooglePlayIntegration : MonoBehaviour
             if (ok){
                 //Global best
                 IScore[] scores = lb.scores;
-                globalBestScore = scores[0].value;
+                globalBestScore = scores.Length > 0 ? scores[0].value : 0;
 
                 //Local score
                 bestScore = lb.localUserScore.value;
@@ -110,6 +110,13 @@ public class GooglePlayIntegration : MonoBehaviour
                 }
 
                 //First place Name
+                if (scores.Length == 0)
+                {
+                    //No one on the board yet
+                    connected = ok;
+                    StartCoroutine(callback);
+                    return;
+                }
                 Social.LoadUsers(new string[] { scores[0].userID }, profiles => {
                     bestName = profiles[0].userName;
                     StartCoroutine(callback);
