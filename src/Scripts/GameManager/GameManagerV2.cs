@@ -25,7 +25,7 @@ public class GameManagerV2 : MonoBehaviour
     private MoveTile movingTile;
 
     private TileSpawner tileSpawner;
-    private UIHandler UIHandler;
+    private UIHandler uiHandler;
 
     private bool tilesFell;
     private int colorOffset;
@@ -39,7 +39,7 @@ public class GameManagerV2 : MonoBehaviour
     void Awake()
     {
         tileSpawner = GetComponent<TileSpawner>();
-        UIHandler = GetComponent<UIHandler>();
+        uiHandler = GetComponent<UIHandler>();
 
         Application.targetFrameRate = 99999;
     }
@@ -112,7 +112,7 @@ public class GameManagerV2 : MonoBehaviour
                 {
                     if (movingTile.CheckOvershot(LatestTile.isometricTransform, snapLeniency))
                     {
-                        UIHandler.ShowUI(1f);
+                        uiHandler.ShowUI(1f);
                         CurrentGameState = GameState.Lost;
                     }
 
@@ -165,8 +165,8 @@ public class GameManagerV2 : MonoBehaviour
 
                 if (Input.GetKeyDown(KeyCode.Escape))
                 { 
-                    UIHandler.MenuSoundPlay();
-                    UIHandler.PostAuthenticateStart();
+                    uiHandler.MenuSoundPlay();
+                    uiHandler.PostAuthenticateStart();
                     CurrentGameState = GameState.MainMenu;
                 }
                 break;
@@ -204,7 +204,7 @@ public class GameManagerV2 : MonoBehaviour
             movingTile.ActivateMod();
             Score += movingTile.score;
 
-            UIHandler.UpdateScore();
+            uiHandler.UpdateScore();
 
             LatestTile.ToggleGlow(false);
             movingTile.ToggleGlow(true);
@@ -216,7 +216,7 @@ public class GameManagerV2 : MonoBehaviour
         {
             if (!autoPlay)
             {
-                UIHandler.ShowUI(1f);
+                uiHandler.ShowUI(1f);
                 CurrentGameState = GameState.Lost;
             }
         }
@@ -226,6 +226,6 @@ public class GameManagerV2 : MonoBehaviour
     {
         StopAllCoroutines();
 
-        UIHandler.StartOnClick();
+        uiHandler.StartOnClick();
     }
 }
