@@ -14,7 +14,7 @@ public class GameManagerV2 : MonoBehaviour
     public Color[] modifierColors;
 
     [Space(10f)]
-    [Header("Ausio")]
+    [Header("Audio")]
     public AudioHandler audioHandler;
 
     [Space(10f)]
