@@ -75,7 +75,6 @@ public class MoveTile : IsometricTile
 
         if (glow && !stop && !fade)
         {
-            Color pastColor = originalGlowColor;
             colorChangeRate = Time.deltaTime / 2 * colorChangeFactor;
 
             if (colorOffset > 0.2f)
@@ -90,7 +89,7 @@ public class MoveTile : IsometricTile
             }
             colorOffset += colorChangeRate;
 
-            sRenderer.color = pastColor.ModifyBrightness(colorOffset);
+            sRenderer.color = originalGlowColor.ModifyBrightness(colorOffset);
         }
 
         if (fade)
